@@ -2,6 +2,7 @@
 // report PlatformID.WinCE, as the device's runtime does.
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace CBaseWndCs.Stubs
@@ -10,9 +11,11 @@ namespace CBaseWndCs.Stubs
 	{
 		public static void Start()
 		{
-			// Mono's WinForms picks its driver from the OS version when it first starts, so it
-			// starts before the version says WinCE.
+			// Mono's WinForms, System.Drawing and the text box's renderer pick their drivers from
+			// the OS version when they first start, so they start before the version says WinCE.
 			Screen screen = Screen.PrimaryScreen;
+			new System.Drawing.Bitmap(1, 1).Dispose();
+			RuntimeHelpers.RunClassConstructor(typeof(Form).Assembly.GetType("System.Windows.Forms.TextBoxTextRenderer").TypeHandle);
 			typeof(Environment).GetField("os", BindingFlags.NonPublic | BindingFlags.Static)
 				.SetValue(null, new OperatingSystem(PlatformID.WinCE, new Version(5, 0)));
 		}
