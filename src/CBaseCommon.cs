@@ -407,8 +407,8 @@ namespace CBaseWndCs
 				// 横長
 				iMasterCx = QVGA_LANDSCAPE_WIDTH;
 			}
-			// MulDiv(1, 7, 4) truncates to 1, so the base-unit term never changes the result,
-			// which is just width / master width.
+			// The (Int32) cast truncates MulDiv(1, 7, 4) to 1, so the base-unit term never changes
+			// the result, which is just width / master width.
 			Int32 	iCxInch   = 4;
 
 			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_X, iCxInch), iLandscapeCx, iMasterCx);
@@ -431,7 +431,7 @@ namespace CBaseWndCs
 				iMasterCx = QVGA_LANDSCAPE_HEIGHT;
 			}
 			Int32 	iCxInch   = 8;
-			// MulDiv(1, 14, 8) also truncates to 1.
+			// MulDiv(1, 14, 8) is also cast to 1.
 			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_Y, iCxInch),iPortraitCy,iMasterCx);
 		}
 
@@ -439,8 +439,6 @@ namespace CBaseWndCs
 		{
 			// フォントのカット
 			// QVGAベース
-			//	-(フォントサイズ*DPI(96))/72=フォント高	->QVGA基準
-			//	高*96/240
 
 			// 現在の解像度
 			Int32	iLandscapeCx = Screen.PrimaryScreen.Bounds.Width;
@@ -466,12 +464,9 @@ namespace CBaseWndCs
 				iFontSize = DEF_FONTSIZE;
 			}
 
-			// QVGAへの換算
-			Int32	iFontXPitch = (Int32)MulDiv(iFontSize, DEF_LOGPIXELS_Y, 72);
-
-			// The pixel size is then scaled by width, so at 480 wide in portrait the result is
-			// 12*480/240 = 24.
-			return (Int32)MulDiv(iFontXPitch, iLandscapeCx, iMasterCx);
+			// The point size is scaled by width, as the layout is, so at 480 wide in portrait the
+			// result is 9*480/240 = 18 points (24 pixels at 96 DPI).
+			return (Int32)MulDiv(iFontSize, iLandscapeCx, iMasterCx);
 		}
 
 
@@ -480,9 +475,8 @@ namespace CBaseWndCs
 		//--------------------------------------------
 		private static float MulDiv(Int32 lParam1,Int32 lParam2,Int32 lParam3)
 		{
-			// Integer multiply and divide happen before the float conversion, so fractions are
-			// lost and a large product can overflow Int32. A zero divisor throws.
-			return (lParam1 * lParam2) / lParam3;
+			// Worked in float, so the fraction of a factor such as 800/320 = 2.5 is kept.
+			return (float)lParam1 * lParam2 / lParam3;
 		}
 		private static UInt16 LOWORD(Int32 liValue)
 		{

@@ -31,7 +31,7 @@ public class DeviceTests
             CBaseCommon.RecalcLayout(form);
 
             Assert.Equal(new Rectangle(10, 10, 100, 40), child.Bounds);
-            Assert.Equal(24, child.Font.Size);
+            Assert.Equal(18, child.Font.Size);
             Assert.Equal(new Rectangle(1, 2, 10, 8), nested.Bounds);
             Assert.Equal(new Size(480, 640 + CBaseCommon.GetSystemMetrics(4)), form.Size);
         }
@@ -61,9 +61,9 @@ public class DeviceTests
         using (var label = new Label())
         {
             CBaseCommon.SetCtrlFontSize(label, 0);
-            Assert.Equal(24, label.Font.Size);
+            Assert.Equal(18, label.Font.Size);
             CBaseCommon.SetCtrlFontSize(label, 12);
-            Assert.Equal(32, label.Font.Size);
+            Assert.Equal(24, label.Font.Size);
             CBaseCommon.SetCtrlFontSize(null, 12);
             Assert.True(CBaseCommon.AdjustCtrlFont(label.Handle));
         }
