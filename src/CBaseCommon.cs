@@ -395,11 +395,11 @@ namespace CBaseWndCs
 		private static float GetScreenResolusionMagX()
 		{
 			// 現在の解像度
-			Int32 	iLandscapeCx = Screen.PrimaryScreen.Bounds.Width;
-			Int32	iPortraitCy = Screen.PrimaryScreen.Bounds.Height;
+			Int32 	iScreenCx = Screen.PrimaryScreen.Bounds.Width;
+			Int32	iScreenCy = Screen.PrimaryScreen.Bounds.Height;
 			Int32	iMasterCx;
 
-			if (iLandscapeCx < iPortraitCy)
+			if (iScreenCx < iScreenCy)
 			{
 				// 縦長
 				iMasterCx = QVGA_WIDTH;
@@ -411,28 +411,28 @@ namespace CBaseWndCs
 			// the result, which is just width / master width.
 			Int32 	iCxInch   = 4;
 
-			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_X, iCxInch), iLandscapeCx, iMasterCx);
+			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_X, iCxInch), iScreenCx, iMasterCx);
 		}
 
 		private static float GetScreenResolusionMagY()
 		{
 			// 現在の解像度
-			Int32 	iLandscapeCx = Screen.PrimaryScreen.Bounds.Width;
-			Int32	iPortraitCy = Screen.PrimaryScreen.Bounds.Height;
-			Int32	iMasterCx;
+			Int32 	iScreenCx = Screen.PrimaryScreen.Bounds.Width;
+			Int32	iScreenCy = Screen.PrimaryScreen.Bounds.Height;
+			Int32	iMasterCy;
 
 			// In portrait the height is compared with 320, and in landscape with 240.
-			if (iLandscapeCx < iPortraitCy)
+			if (iScreenCx < iScreenCy)
 			{
 				// 縦長
-				iMasterCx = QVGA_HEIGHT;
+				iMasterCy = QVGA_HEIGHT;
 			}else{
 				// 横長
-				iMasterCx = QVGA_LANDSCAPE_HEIGHT;
+				iMasterCy = QVGA_LANDSCAPE_HEIGHT;
 			}
-			Int32 	iCxInch   = 8;
+			Int32 	iCyInch   = 8;
 			// MulDiv(1, 14, 8) is also cast to 1.
-			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_Y, iCxInch),iPortraitCy,iMasterCx);
+			return MulDiv((Int32)MulDiv(1, DEF_BASEUNIT_Y, iCyInch),iScreenCy,iMasterCy);
 		}
 
 		private static Int32 GetFontPointSize(Int32 liFontSize)
@@ -441,11 +441,11 @@ namespace CBaseWndCs
 			// QVGAベース
 
 			// 現在の解像度
-			Int32	iLandscapeCx = Screen.PrimaryScreen.Bounds.Width;
-			Int32	iPortraitCy = Screen.PrimaryScreen.Bounds.Height;
+			Int32	iScreenCx = Screen.PrimaryScreen.Bounds.Width;
+			Int32	iScreenCy = Screen.PrimaryScreen.Bounds.Height;
 			Int32	iMasterCx;
 
-			if (iLandscapeCx < iPortraitCy)
+			if (iScreenCx < iScreenCy)
 			{
 				// 縦長
 				iMasterCx = QVGA_WIDTH;
@@ -466,7 +466,7 @@ namespace CBaseWndCs
 
 			// The point size is scaled by width, as the layout is, so at 480 wide in portrait the
 			// result is 9*480/240 = 18 points (24 pixels at 96 DPI).
-			return (Int32)MulDiv(iFontSize, iLandscapeCx, iMasterCx);
+			return (Int32)MulDiv(iFontSize, iScreenCx, iMasterCx);
 		}
 
 
