@@ -473,10 +473,10 @@ namespace CBaseWndCs
 		//--------------------------------------------
 		//32bit計算
 		//--------------------------------------------
-		private static float MulDiv(Int32 lParam1,Int32 lParam2,Int32 lParam3)
+		private static float MulDiv(Int32 nNumber,Int32 nNumerator,Int32 nDenominator)
 		{
 			// Worked in float, so the fraction of a factor such as 800/320 = 2.5 is kept.
-			return (float)lParam1 * lParam2 / lParam3;
+			return (float)nNumber * nNumerator / nDenominator;
 		}
 		private static UInt16 LOWORD(Int32 liValue)
 		{
