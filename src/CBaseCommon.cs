@@ -178,7 +178,7 @@ namespace CBaseWndCs
 					}
 				}
 			
-			}catch(Exception ex){
+			}catch(Exception){
 				// Do Nothing
 			}
 		}
@@ -195,7 +195,7 @@ namespace CBaseWndCs
 				lWnd.SizeMode = PictureBoxSizeMode.StretchImage;
 				lWnd.Size = (new Size((Int32)(iWidth*m_fScreenMagX),(Int32)(iHeight*m_fScreenMagY)));
 				rc = true;
-			}catch(Exception ex){
+			}catch(Exception){
 			}
 
 			return rc;
@@ -226,7 +226,7 @@ namespace CBaseWndCs
 				// The size goes through the same conversion as SetBaseFont, and 0 or less falls
 				// back to 9 points.
 				lCtrlWnd.Font = new Font(m_szFontType,GetFontPointSize(iFontSize),System.Drawing.FontStyle.Regular);
-			}catch(Exception ex){
+			}catch(Exception){
 				// Do Nothing
 			}
 		}
@@ -349,8 +349,7 @@ namespace CBaseWndCs
 			}
 			try
 			{
-				PlatformID p = System.Environment.OSVersion.Platform;
-				switch( p )
+				switch( System.Environment.OSVersion.Platform )
 				{
 					case PlatformID.Win32NT:
 						m_platform = Platform.Win32NT;
@@ -369,8 +368,7 @@ namespace CBaseWndCs
 						// The buffer holds 200 characters and the return value is ignored, so an
 						// empty buffer also leaves WindowsCE in place.
 						SystemParametersInfo(SPI_GETPLATFORMTYPE, 200, sb, 0);
-						string platformString = sb.ToString();
-						switch(platformString)
+						switch(sb.ToString())
 						{
 							case "PocketPC":
 								m_platform = Platform.PocketPC;
@@ -382,7 +380,7 @@ namespace CBaseWndCs
 						break;
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
 				m_platform = Platform.Unknown;
 			}
