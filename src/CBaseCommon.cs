@@ -191,9 +191,9 @@ namespace CBaseWndCs
 				lWnd.Image = lBitmap;
 				// The arguments are in QVGA units and are scaled here the same way RecalcLayout
 				// scales them.
-				lWnd.Location = (new Point((Int32)(iXpos*m_fScreenMagX),(Int32)(iYpos*m_fScreenMagY)));
+				lWnd.Location = new Point((Int32)(iXpos*m_fScreenMagX),(Int32)(iYpos*m_fScreenMagY));
 				lWnd.SizeMode = PictureBoxSizeMode.StretchImage;
-				lWnd.Size = (new Size((Int32)(iWidth*m_fScreenMagX),(Int32)(iHeight*m_fScreenMagY)));
+				lWnd.Size = new Size((Int32)(iWidth*m_fScreenMagX),(Int32)(iHeight*m_fScreenMagY));
 				rc = true;
 			}catch(Exception){
 			}
@@ -327,7 +327,7 @@ namespace CBaseWndCs
 		public static bool GetAppVersion(ref string lpszVersion){
 			bool rc = false;
 
-			String p_version = (System.Reflection.Assembly.GetExecutingAssembly().GetName().Version).ToString();
+			String p_version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
 			int iPos = p_version.LastIndexOf(".");
 			if (iPos > 0)
 			{
